@@ -12,5 +12,11 @@ namespace ConfigManager.Models
 
         [JsonProperty("enabled_extended_logging")]
         public bool IsEnabledExtendedLogging = true;
+
+        [JsonProperty("elk_url")]
+        public string ElkUrl = BuildInfo.ELK_URL;
+
+        [JsonProperty("sentry_dsn")]
+        public string SentryDsn = BuildInfo.SENTRY_DSN;
     }
 }

@@ -94,12 +94,12 @@ namespace LogManager
                     .Enrich.WithProperty(PAYME_CASH_REGISTER_ID, ConfigStorage.PayMeConfig?.CashRegisterId)
                     .WriteTo
                     .Http(
-                        "https://logs.example", 
+                        ConfigStorage.PluginConfig.ElkUrl,
                         batchPostingLimit: 1000)
                     .WriteTo
                     .Sentry(o =>
                     {
-                        o.Dsn = "https://public_key_placeholder@sentry.example/1";
+                        o.Dsn = ConfigStorage.PluginConfig.SentryDsn;
                         o.SendDefaultPii = true;
                         o.StackTraceMode = Sentry.StackTraceMode.Enhanced;
                         o.Environment = "dev";
