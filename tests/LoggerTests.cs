@@ -5,8 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
-using System.Threading;
-using System.Threading.Tasks;
 using ConfigManager;
 using ConfigManager.Helpers;
 using ConfigManager.Models;
@@ -52,28 +50,36 @@ public class LoggerTests
         var port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         var received = Path.GetTempFileName();
-        Task.Run(() => LogCollector.Program.Main(new[] { port.ToString(), received }));
-        Thread.Sleep(500);
-        ConfigStorage.PluginConfig = new PluginConfig { ElkUrl = $"http://127.0.0.1:{port}/", SentryDsn = $"http://key@127.0.0.1:{port}/1" };
-        ConfigStorage.PayMeConfig = new PayMeConfig { Server = "http://payme" };
-        var id = Guid.NewGuid();
-        var logger = new Logger("Tests");
+        var collector = Process.Start(new ProcessStartInfo("dotnet", $"LogCollector.dll {port} {received}") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true });
+        collector.StandardOutput.ReadLine();
+        try
+        {
+            ConfigStorage.PluginConfig = new PluginConfig { ElkUrl = $"http://127.0.0.1:{port}/", SentryDsn = $"http://key@127.0.0.1:{port}/1" };
+            ConfigStorage.PayMeConfig = new PayMeConfig { Server = "http://payme" };
+            var id = Guid.NewGuid();
+            var logger = new Logger("Tests");
 
-        logger.Info($"info {id}");
-        logger.Warning($"warning {id}");
+            logger.Info($"info {id}");
+            logger.Warning($"warning {id}");
 
-        var requests = Regex.Split(File.ReadAllText(received), "^POST ", RegexOptions.Multiline).Skip(1).ToList();
-        var elkEvents = requests.Where(r => r.StartsWith("/\n")).SelectMany(r => JArray.Parse(r.Substring(2))).ToList();
-        Assert.Equal(new[] { $"info {id}", $"warning {id}" }, elkEvents.Select(e => (string)e["RenderedMessage"]));
-        Assert.All(elkEvents, e => Assert.Equal("Tests", (string)e["Properties"]["module_name"]));
-        Assert.All(elkEvents, e => Assert.Equal("http://payme", (string)e["Properties"]["PayMe.server"]));
-        var envelope = Assert.Single(requests, r => r.StartsWith("/api/1/envelope/"));
-        Assert.Contains($"warning {id}", envelope);
+            var requests = Regex.Split(File.ReadAllText(received), "^POST ", RegexOptions.Multiline).Skip(1).ToList();
+            var elkEvents = requests.Where(r => r.StartsWith("/\n")).SelectMany(r => JArray.Parse(r.Substring(2))).ToList();
+            Assert.Equal(new[] { $"info {id}", $"warning {id}" }, elkEvents.Select(e => (string)e["RenderedMessage"]));
+            Assert.All(elkEvents, e => Assert.Equal("Tests", (string)e["Properties"]["module_name"]));
+            Assert.All(elkEvents, e => Assert.Equal("http://payme", (string)e["Properties"]["PayMe.server"]));
+            var envelope = Assert.Single(requests, r => r.StartsWith("/api/1/envelope/"));
+            Assert.Contains($"warning {id}", envelope);
 
-        ConfigStorage.PluginConfig.IsEnabledExtendedLogging = false;
-        logger.Info($"file only {id}");
+            ConfigStorage.PluginConfig.IsEnabledExtendedLogging = false;
+            logger.Info($"file only {id}");
 
-        Assert.Contains($"[INF] file only {id}", ReadLogFile());
-        Assert.Equal(requests.Count, Regex.Matches(File.ReadAllText(received), "^POST ", RegexOptions.Multiline).Count);
+            Assert.Contains($"[INF] file only {id}", ReadLogFile());
+            Assert.Equal(requests.Count, Regex.Matches(File.ReadAllText(received), "^POST ", RegexOptions.Multiline).Count);
+        }
+        finally
+        {
+            collector.Kill();
+            File.Delete(received);
+        }
     }
 }
