@@ -8,9 +8,9 @@ using System.Net;
 
 namespace LogCollector
 {
-    public static class Program
+    static class Program
     {
-        public static void Main(string[] args)
+        static void Main(string[] args)
         {
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{args[0]}/");
