@@ -54,6 +54,7 @@ public class ConfigTests
     {
         if (Directory.Exists("C:")) Directory.Delete("C:", true);
         Directory.CreateDirectory(Path.Combine(PLUGINS_X86, PathHelper.PLUGIN_FOLDER_NAME));
+        ConfigStorage.PluginConfig = new PluginConfig();
         ConfigStorage.PayMeConfig = new PayMeConfig { Server = "http://payme" };
         ConfigStorage.ClickConfig = new ClickConfig { MerchantId = 5 };
 
@@ -66,5 +67,11 @@ public class ConfigTests
         Assert.Equal(5, (int)config["click_merchant_id"]);
         Assert.True(config.ContainsKey("enabled_extended_logging"));
         Assert.Equal(config.ToString(), File.ReadAllText(Path.Combine(PLUGINS, PathHelper.PLUGIN_FOLDER_NAME, "config.json")));
+
+        ConfigStorage.PluginConfig.IikoPluginsFolderPath = "C:/iiko/Plugins";
+        Directory.CreateDirectory(Path.Combine("C:/iiko/Plugins", PathHelper.PLUGIN_FOLDER_NAME));
+        SaveHelper.SavePluginConfig();
+        config = JObject.Parse(File.ReadAllText(Path.Combine("C:/iiko/Plugins", PathHelper.PLUGIN_FOLDER_NAME, "config.json")));
+        Assert.Equal("C:/iiko/Plugins", (string)config["iiko_plugins_folder_path"]);
     }
 }

@@ -39,7 +39,7 @@ namespace ConfigManager.Helpers
 
         public static string SearchIikoPluginsFolder()
         {
-            return PLUGIN_FOLDER_PATH_LIST.ToList().Where(path => Directory.Exists(path)).FirstOrDefault();
+            return PLUGIN_FOLDER_PATH_LIST.Prepend(ConfigStorage.PluginConfig?.IikoPluginsFolderPath).Where(path => Directory.Exists(path)).FirstOrDefault();
         }
     }
 }
