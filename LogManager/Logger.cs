@@ -85,10 +85,10 @@ namespace LogManager
             if (ConfigStorage.PluginConfig?.IsEnabledExtendedLogging == true)
             {
                 loggerConfig = loggerConfig
-                    .Enrich.WithProperty(PROJECT_PROPERTY_NAME, "iiko-payme")
+                    .Enrich.WithProperty(PROJECT_PROPERTY_NAME, BuildInfo.PROJECT_NAME)
                     .Enrich.WithProperty(SOURCE_PROPERTY_NAME, processName)
-                    .Enrich.WithProperty(RELEASE_PROPERTY_NAME, "1.1.0.565393661")
-                    .Enrich.WithProperty(RELEASE_TYPE_PROPERTY_NAME, "dev")
+                    .Enrich.WithProperty(RELEASE_PROPERTY_NAME, BuildInfo.RELEASE_VERSION)
+                    .Enrich.WithProperty(RELEASE_TYPE_PROPERTY_NAME, BuildInfo.RELEASE_TYPE)
                     .Enrich.WithProperty(MODULE_NAME_PROPERTY_NAME, ModuleName)
                     .Enrich.WithProperty(PAYME_SERVER_PROPERTY_NAME, ConfigStorage.PayMeConfig?.Server)
                     .Enrich.WithProperty(PAYME_CASH_REGISTER_ID, ConfigStorage.PayMeConfig?.CashRegisterId)
@@ -102,15 +102,15 @@ namespace LogManager
                         o.Dsn = ConfigStorage.PluginConfig.SentryDsn;
                         o.SendDefaultPii = true;
                         o.StackTraceMode = Sentry.StackTraceMode.Enhanced;
-                        o.Environment = "dev";
-                        o.Release = "1.1.0.565393661";
+                        o.Environment = BuildInfo.RELEASE_TYPE;
+                        o.Release = BuildInfo.RELEASE_VERSION;
                         o.MinimumBreadcrumbLevel = LogEventLevel.Warning;
                         o.MinimumEventLevel = LogEventLevel.Warning;
 
-                        o.DefaultTags.Add(PROJECT_PROPERTY_NAME, "iiko-payme");
+                        o.DefaultTags.Add(PROJECT_PROPERTY_NAME, BuildInfo.PROJECT_NAME);
                         o.DefaultTags.Add(SOURCE_PROPERTY_NAME, processName);
-                        o.DefaultTags.Add(RELEASE_PROPERTY_NAME, "1.1.0.565393661");
-                        o.DefaultTags.Add(RELEASE_TYPE_PROPERTY_NAME, "dev");
+                        o.DefaultTags.Add(RELEASE_PROPERTY_NAME, BuildInfo.RELEASE_VERSION);
+                        o.DefaultTags.Add(RELEASE_TYPE_PROPERTY_NAME, BuildInfo.RELEASE_TYPE);
                         o.DefaultTags.Add(MODULE_NAME_PROPERTY_NAME, ModuleName);
                         o.DefaultTags.Add(PAYME_SERVER_PROPERTY_NAME, ConfigStorage.PayMeConfig?.Server);
                         o.DefaultTags.Add(PAYME_CASH_REGISTER_ID, ConfigStorage.PayMeConfig?.CashRegisterId);
