@@ -28,7 +28,7 @@ namespace LogManager
         private const string RELEASE_TYPE_PROPERTY_NAME = "release_type";
         private const string MODULE_NAME_PROPERTY_NAME = "module_name";
         private const string PAYME_SERVER_PROPERTY_NAME = "PayMe.server";
-        private const string PAYME_CASH_REGISTER_ID = "PayMe.cash_register_id";
+        private const string PAYME_CASH_REGISTER_ID_PROPERTY_NAME = "PayMe.cash_register_id";
 
         private readonly string ModuleName;
 
@@ -91,7 +91,7 @@ namespace LogManager
                     .Enrich.WithProperty(RELEASE_TYPE_PROPERTY_NAME, BuildInfo.RELEASE_TYPE)
                     .Enrich.WithProperty(MODULE_NAME_PROPERTY_NAME, ModuleName)
                     .Enrich.WithProperty(PAYME_SERVER_PROPERTY_NAME, ConfigStorage.PayMeConfig?.Server)
-                    .Enrich.WithProperty(PAYME_CASH_REGISTER_ID, ConfigStorage.PayMeConfig?.CashRegisterId)
+                    .Enrich.WithProperty(PAYME_CASH_REGISTER_ID_PROPERTY_NAME, ConfigStorage.PayMeConfig?.CashRegisterId)
                     .WriteTo
                     .Http(
                         ConfigStorage.PluginConfig.ElkUrl,
@@ -113,7 +113,7 @@ namespace LogManager
                         o.DefaultTags.Add(RELEASE_TYPE_PROPERTY_NAME, BuildInfo.RELEASE_TYPE);
                         o.DefaultTags.Add(MODULE_NAME_PROPERTY_NAME, ModuleName);
                         o.DefaultTags.Add(PAYME_SERVER_PROPERTY_NAME, ConfigStorage.PayMeConfig?.Server);
-                        o.DefaultTags.Add(PAYME_CASH_REGISTER_ID, ConfigStorage.PayMeConfig?.CashRegisterId);
+                        o.DefaultTags.Add(PAYME_CASH_REGISTER_ID_PROPERTY_NAME, ConfigStorage.PayMeConfig?.CashRegisterId);
                     });
             }
 
