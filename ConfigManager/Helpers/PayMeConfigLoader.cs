@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 
 namespace ConfigManager.Helpers
 {
-    public static  class PayMeConfigLoader
+    public static class PayMeConfigLoader
     {
         public static void Load()
         {
